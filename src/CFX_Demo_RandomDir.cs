@@ -1,0 +1,16 @@
+/*
+ * Sets a random rotation once on Awake, picking each Euler axis between min and max; the defaults
+ * vary only Y, from 0 to 360.
+ */
+using UnityEngine;
+
+public class CFX_Demo_RandomDir : MonoBehaviour 
+{
+    public Vector3 min = new Vector3(0, 0, 0);
+    public Vector3 max = new Vector3(0, 360, 0);
+
+    void Awake()
+    {
+        transform.eulerAngles = new Vector3(Random.Range(min.x, max.x), Random.Range(min.y, max.y), Random.Range(min.z, max.z));
+    }
+}
