@@ -28,7 +28,7 @@ public class GamePlayManager : MonoBehaviour
 	public	TimeOutPanel				timeOutDialog;
 	public	YouLostPanel				failDialog;
 	public	PlayShopPanel				playShopPanel;
-	public	BuyMoreDotCash				buymoreDotCashPanel;
+	public	OutOfCashDlg				buymoreDotCashPanel;
 
 	public	Transform					timEffectStartPos;
 	public	Transform					timeEffectEndPos;
@@ -112,6 +112,7 @@ public class GamePlayManager : MonoBehaviour
 				curGroup = new DotBallGroup();
 				curGroup.colorType = elem.colorType;
 				curGroup.ballList.Add(elem);
+				elem.group = curGroup;
 				ExpandGroup(curGroup, elem);
 				if (curGroup.ballList.Count >= 2)
 				{

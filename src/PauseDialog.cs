@@ -34,6 +34,7 @@ public class PauseDialog : MonoBehaviour {
 	public void OnStore()
 	{
 		SoundManager.PlaySound (0);
+		HideDialog ();
 
 		Application.LoadLevel ("StoreScreen");
 	}

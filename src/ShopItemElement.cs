@@ -40,7 +40,7 @@ public class ShopItemElement : MonoBehaviour
                 // keep two decimals, so 0.99 shows as "0.99usd".
                 itemPriceText.text = ((int)(currentItem.price)).ToString() + "dot cash";
             }
-            else if (currentItem.price_type == ShopItem.PriceType.usd)
+            else if (currentItem.price_type == ShopItem.PriceType.cash)
             {
                 itemPriceText.text = string.Format("{0:#0.00}usd", currentItem.price);
             }

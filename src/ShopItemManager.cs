@@ -35,7 +35,7 @@ public class ShopItemManager : Singleton<ShopItemManager>
 				ShopItemManager.Instance.FinishPurchase();
 			}
 		}
-		else if(selectedShopItem != null && selectedShopItem.price_type == ShopItem.PriceType.won)
+		else if(selectedShopItem != null && selectedShopItem.price_type == ShopItem.PriceType.cash)
 		{
 			GoogleShopManager.Instance.PurchaseItem();
 		}
