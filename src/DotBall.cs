@@ -18,7 +18,7 @@ public class DotBall : MonoBehaviour
 	{
 		transform.localPosition = new Vector3(xNumber, yNumber, 0);
 
-		string path = (GameSetting.isBlendness == 1) ? "Images/Dots/Blind/" : "Images/Dots/";
+		string path = "Images/Dots/";
 		if (ballType == BallType.bomb)
 		{
 			path += "bomb";
@@ -30,6 +30,10 @@ public class DotBall : MonoBehaviour
 		if (isSelected)
 		{
 			path += "_selected";
+		}
+		if (GameSetting.isBlendness == 1)
+		{
+			path += "_blind";
 		}
 		GetComponent<SpriteRenderer>().sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
 	}
