@@ -240,7 +240,9 @@ public class JobTests : GameTest
     public void HowToPlayOpensOnTheFirstGamePagesAndNeverAgain()
     {
         Open("HomeScreen");
+        GameSetting.freePlayColors = 3;
         Run("click HomeScreen.OnFreePlay", "wait 0.2");
+        Assert.All(GamePlayManager.instance.dotballs, ball => Assert.True((int)ball.colorType < 3));
         HowToPlayDialog tutorial = GamePlayManager.instance.tutorialDialog;
         Assert.True(tutorial.content.activeSelf);
         Assert.Equal(GameSetting.GameState.tutorial, GameSetting.gameState);

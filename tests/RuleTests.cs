@@ -254,6 +254,9 @@ public class RuleTests : GameTest
         GameSocialManager.Instance.Login();
         Run("tap 0 0", "wait 5");
         Assert.Contains("score 2 submitted to FreePlay", Log);
+        Run("click freePlayOverDialog.OnLeaderboard", "click freePlayOverDialog.OnHome");
+        Assert.Contains("GoogleGPGS: leaderboard FreePlay: 2", Log);
+        Assert.Equal("HomeScreen", Scene);
         GameSetting.max_level = 10;
         GameSetting.starCount = 30;
         GameSocialManager.Instance.UpdateAchievmentLevelPlay();

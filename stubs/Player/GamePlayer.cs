@@ -54,6 +54,8 @@ public class GamePlayer
                     break;
                 case "tap":
                     string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (xy.Length != 2)
+                        throw new FormatException("write tap X Y");
                     Host.Feed(null, true, new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0), null);
                     break;
                 case "key":

@@ -62,7 +62,7 @@ public static class Scenes
             case "FreePlayScreen":
             case "LevelPlay":
                 Root<GamePlayManager>();
-                new GameObject("Main Camera").AddComponent<Camera>();
+                new GameObject("Camera").AddComponent<Camera>();
                 break;
             case "HelpScene":
                 Root<HelpPanel>();

@@ -40,16 +40,15 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             bool wasLoading = Host.loading;
             Host.loading = true;
-            GameObject copy = source.Clone(null);
+            GameObject copy = ((GameObject)original).Clone(null);
             Host.loading = wasLoading;
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             if (!wasLoading)
                 Host.Wake(copy.Tree());
-            return original is Component ? copy.GetComponent(original.GetType()) : copy;
+            return copy;
         }
 
         public static T FindObjectOfType<T>() where T : Object
