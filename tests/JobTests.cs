@@ -43,11 +43,12 @@ public class JobTests : GameTest
     public void ExitDialogOpensOnEscapeCancelsAndQuits()
     {
         Open("HomeScreen");
-        Assert.False(Shown("content"));
+        ExitDialog exit = Obj("ExitDialog").GetComponent<ExitDialog>();
+        Assert.False(exit.content.activeSelf);
         Run("key Escape");
-        Assert.True(Obj("ExitDialog").GetComponent<ExitDialog>().content.activeSelf);
+        Assert.True(exit.content.activeSelf);
         Run("click ExitDialog.CancelDialog");
-        Assert.False(Obj("ExitDialog").GetComponent<ExitDialog>().content.activeSelf);
+        Assert.False(exit.content.activeSelf);
         Run("key Escape", "click ExitDialog.OnExitApp");
         Assert.True(player.Quit);
     }
