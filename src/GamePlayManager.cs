@@ -282,7 +282,7 @@ public class GamePlayManager : MonoBehaviour
 
 				}
 			}
-			timeText.text = "TIME : "+ string.Format("{0:00}",GameSetting.play_time);
+			timeText.text = "TIME : "+ string.Format("{0:00}",Mathf.Max(0, GameSetting.play_time));
 		}
 	}
 

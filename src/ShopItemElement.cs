@@ -81,6 +81,7 @@ public class ShopItemElement : MonoBehaviour
         if (helpTipPos != null)
             helpTipPanel.transform.position = helpTipPos.position;
         helpTipPanel.SetActive(true);
+        GameSetting.isOpenedHelpTip = true;
     }
 
     public void OnHideHelpTip()

@@ -154,11 +154,25 @@ public class JobTests : GameTest
         Assert.True(game.freePlayOverDialog.newHighScoreObject.activeSelf);
         Assert.Equal(2, PlayerPrefs.GetInt(GameSetting.BEST_FREEPLAY_SCORE + 5));
         Assert.Equal(1, PlayerPrefs.GetInt(GameSetting.DOT_CASH));
+        Run("wait 1");
+        Assert.DoesNotContain(Host.objects, go => go.name.Contains("_destroy"));
         Run("click freePlayOverDialog.OnNewGame", "wait 0.2");
         Assert.Equal("FreePlayScreen", Scene);
-        Assert.Equal(100, GamePlayManager.instance.dotballs.Count);
+        game = GamePlayManager.instance;
+        Assert.Equal(100, game.dotballs.Count);
         Assert.Equal(0, GameSetting.freeplayScore);
+
+        // The hint: a tap on another group puts it out, and it comes back after two idle seconds.
+        Run("wait 2.1");
+        Assert.Contains(game.dotballs, Hinted);
+        DotBall other = game.dotballGroup.First(g => g != game.highlightBallGroup).ballList[0];
+        Run("tap " + other.xNumber + " " + other.yNumber);
+        Assert.DoesNotContain(game.dotballs, Hinted);
+        Run("wait 3");
+        Assert.Contains(game.dotballs, Hinted);
     }
+
+    static bool Hinted(DotBall ball) => ball.GetComponent<Animator>().GetBool("isHighlight");
 
     [Fact]
     public void LevelPlayWinsWithStarsUnlocksTheNextLevelAndContinues()
@@ -169,6 +183,7 @@ public class JobTests : GameTest
         GameSetting.levelplayScore = 210;
         GameSetting.play_time = 0.1f;
         Run("wait 1");
+        Assert.Equal("TIME : 00", game.timeText.text);
         Assert.True(game.gameWinDialog.content.activeSelf);
         Assert.Equal(new[] { true, true, false }, game.gameWinDialog.starObjects.Select(s => s.activeSelf));
         Assert.Equal("HIGH SCORE : 210", game.gameWinDialog.highScore.text);
@@ -271,6 +286,8 @@ public class JobTests : GameTest
         Assert.Equal("500dot cash", bomb.itemPriceText.text);
         Assert.Equal(": 1", bomb.currentCountText.text);
         Assert.Equal("1.00usd", Obj("dotbreak_dotcash_100").GetComponent<ShopItemElement>().itemPriceText.text);
+        Run("click dotbreak_bomb_1.OnClickHelpTip", "click dotbreak_coloritem_1.OnClickHelpTip");
+        Assert.False(Obj("dotbreak_coloritem_1").GetComponent<ShopItemElement>().helpTipPanel.activeSelf);
 
         Run("click dotbreak_bomb_1.OnPurchase");
         Assert.Equal(2, GameSetting.bombItemCount);

@@ -30,7 +30,7 @@ public class GamePlayer
         Host.Frame(FrameTime);
     }
 
-    // Runs one command, then one frame (wait: frames for its seconds).
+    // Runs one command, then one frame (wait: frames for its seconds; tap: a frame pressed, then one lifted).
     public void Execute(string line)
     {
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -57,6 +57,7 @@ public class GamePlayer
                     if (xy.Length != 2)
                         throw new FormatException("write tap X Y");
                     Host.Feed(null, true, new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0), null);
+                    Host.Frame(FrameTime);
                     break;
                 case "key":
                     Host.Feed((KeyCode)Enum.Parse(typeof(KeyCode), rest, true), false, Input.mousePosition, null);
@@ -189,6 +190,11 @@ public class GamePlayer
                 text.Append(" sprite ").Append(image.sprite.name);
             else if (c is SpriteRenderer sprite && sprite.sprite != null)
                 text.Append(" sprite ").Append(sprite.sprite.name).Append(" at ").Append(go.transform.position.ToString());
+            else if (c is Animator animator)
+                text.Append(string.Concat(animator.BoolsOn.Select(b => " [" + b + "]")));
+            else if (c is AudioSource audio)
+                text.Append(" audio ").Append(audio.clip != null ? audio.clip.name : "none").Append(" volume ").Append(audio.volume.ToString(CultureInfo.InvariantCulture))
+                    .Append(audio.mute ? " [mute]" : "").Append(audio.isPlaying ? " [playing]" : "");
         }
         text.AppendLine();
         foreach (Transform child in go.transform.children.Where(t => t.gameObject.activeSelf))

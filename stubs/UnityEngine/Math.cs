@@ -142,6 +142,8 @@ namespace UnityEngine
 
         public static float Min(float a, float b) => Math.Min(a, b);
 
+        public static float Max(float a, float b) => Math.Max(a, b);
+
         public static float Clamp01(float value) => Math.Clamp(value, 0, 1);
 
         public static float MoveTowards(float current, float target, float maxDelta) =>

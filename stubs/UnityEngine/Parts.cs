@@ -89,6 +89,8 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
 
         public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+
+        internal IEnumerable<string> BoolsOn => bools.Where(b => b.Value).Select(b => b.Key);
     }
 
     public class Sprite : Object { }

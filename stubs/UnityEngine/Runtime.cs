@@ -26,15 +26,15 @@ namespace UnityEngine
     public static class Input
     {
         internal static KeyCode? key;
-        internal static bool touch;
+        internal static bool pressed, lifted;
 
         public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetKeyDown(KeyCode code) => key == code;
 
-        public static bool GetMouseButtonDown(int button) => button == 0 && touch;
+        public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
 
-        public static bool GetMouseButtonUp(int button) => button == 0 && touch;
+        public static bool GetMouseButtonUp(int button) => button == 0 && lifted;
     }
 
     public static class GUI
