@@ -70,6 +70,9 @@ public abstract class GameTest : IDisposable
 
     protected static string Scene => Application.loadedLevelName;
 
+    // The dot is lit as part of the hint.
+    protected static bool Hinted(DotBall ball) => ball.GetComponent<Animator>().GetBool("isHighlight");
+
     protected string Log => log.ToString();
 
     // Free play or level play past the tutorial, with the board painted by colour(x, y) and its groups found again.

@@ -172,8 +172,6 @@ public class JobTests : GameTest
         Assert.Contains(game.dotballs, Hinted);
     }
 
-    static bool Hinted(DotBall ball) => ball.GetComponent<Animator>().GetBool("isHighlight");
-
     [Fact]
     public void LevelPlayWinsWithStarsUnlocksTheNextLevelAndContinues()
     {

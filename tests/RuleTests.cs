@@ -129,7 +129,7 @@ public class RuleTests : GameTest
         Assert.Equal(4, game.dotballGroup[0].ballList.Count);
         Assert.Null(game.FindBall(5, 5).group);
         Run("wait 2.5");
-        Assert.True(game.FindBall(1, 1).GetComponent<Animator>().GetBool("isHighlight"));
+        Assert.True(Hinted(game.FindBall(1, 1)));
         Run("tap 1 1", "wait 4");
         Assert.Equal(12, GameSetting.freeplayScore);
     }
