@@ -429,6 +429,11 @@ public class GamePlayManager : MonoBehaviour
 		yield return StartCoroutine(BreakBombBalls(bombBallGroup));
 		GameSetting.levelplayScore += get_score;
 		GameSetting.gameState = GameSetting.GameState.play;
+		if (dotballGroup.Count <= 0)
+		{
+			GameSetting.timeOut = false;
+			StartCoroutine(GameOverAction());
+		}
         itemdescriptionText.text = string.Empty;
 		isUsingBombItem = false;
 		yield return null;
@@ -460,6 +465,11 @@ public class GamePlayManager : MonoBehaviour
 		yield return StartCoroutine(BreakBombBalls(bombBallGroup));
 		GameSetting.levelplayScore += get_score;
 		GameSetting.gameState = GameSetting.GameState.play;
+		if (dotballGroup.Count <= 0)
+		{
+			GameSetting.timeOut = false;
+			StartCoroutine(GameOverAction());
+		}
         itemdescriptionText.text = string.Empty;
 		isUsingColorItem = false;
 		yield return null;
@@ -1016,7 +1026,7 @@ public class GamePlayManager : MonoBehaviour
 
 	public void OnUseBombItem()
 	{
-        if (isUsingColorItem || isUsingBombItem)
+        if (isUsingColorItem || isUsingBombItem || GameSetting.gameState != GameSetting.GameState.play)
         {
             return;
         }
@@ -1056,7 +1066,7 @@ public class GamePlayManager : MonoBehaviour
 
 	public void OnUseColorItem()
 	{
-        if (isUsingColorItem || isUsingBombItem)
+        if (isUsingColorItem || isUsingBombItem || GameSetting.gameState != GameSetting.GameState.play)
         {
             return;
         }

@@ -573,7 +573,7 @@ public class GameSetting
 		
 		if(reviewLevel >= 0 && reviewLevel < 15)
 		{
-			if(max_level % 5 == 0 && maxLevel > 0)
+			if(maxLevel % 5 == 0 && maxLevel > 0)
 			{					
 				return true;
 			}

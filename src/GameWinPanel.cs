@@ -63,7 +63,7 @@ public class GameWinPanel : MonoBehaviour {
 		SoundManager.PlaySound (0);
 		HideDialog ();
 		GameSetting.cur_level++;
-		if ( GameSetting.cur_level == 100 )
+		if ( GameSetting.cur_level > 100 )
 		{
 			GameSetting.cur_level = 100;
 		}

@@ -18,16 +18,22 @@ public class GoogleGPGSTest : MonoBehaviour
     public string achievementIdToBeUnlocked = "achievement_id_to_be_unlocked";
     public string achievementIdToBeIncremented = "achievement_id_to_be_incremented";
     /// <summary>
-    /// Computed once, when the component instance is created, so later resolution or orientation
+    /// Computed once, in Awake, so later resolution or orientation
     /// changes do not resize the grid. Three columns take up the shorter screen side minus 40
     /// pixels of margins (10 left, two 10-pixel gaps, 10 right). For example, on 720x1280, (720 -
     /// 40) / 3 is about 226.7 pixels per button.
     /// </summary>
-    private float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40f) / 3f;
+    private float _buttonWidth;
     /// <summary>
     /// Rows sit 70 pixels apart (y = 10, 80, 150, ...), which is this height plus a 10-pixel gap.
     /// </summary>
     private float _buttonHeight = 60;
+
+    // The screen size cannot be read while the component is constructed.
+    void Awake()
+    {
+        _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40f) / 3f;
+    }
 
     /// <summary>
     /// Unity can call OnGUI several times per frame, but GUI.Button returns true only for the event

@@ -55,6 +55,7 @@ public class SettingScreen : MonoBehaviour
         if (GameSetting.freePlayColors <= 3)
         {
             colorsSetButtonText.text = "NO OF DOT COLORS : 3";
+            toggleList[0].isOn = true;
             colorToggleGroup.NotifyToggleOn(toggleList[0]);
         }
         else
@@ -67,6 +68,7 @@ public class SettingScreen : MonoBehaviour
                 temp = 5;
             }
 
+            toggleList[temp].isOn = true;
             colorToggleGroup.NotifyToggleOn(toggleList[temp]);
 
             colorsSetButtonText.text = "NO OF DOT COLORS : " + GameSetting.freePlayColors.ToString();

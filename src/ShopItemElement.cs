@@ -46,7 +46,7 @@ public class ShopItemElement : MonoBehaviour
             }
         }
 
-        if (currentCountText != null)
+        if (currentCountText != null && currentItem != null)
         {
             if (currentItem.item_type == ShopItem.ItemType.extra_time)
             {

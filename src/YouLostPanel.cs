@@ -1,7 +1,7 @@
 /*
  * Lost-level dialog. ShowDialog fills in the score and the target score, then shows the content.
  * Its buttons open the leaderboard, go to level select, replay the level or pay to skip it.
- * Skipping buys the "skip_level_item" shop item with dot cash, adds one to GameSetting.cur_level
+ * Skipping buys the "skip_level_item" shop item with dot cash, adds one to GameSetting.cur_level, up to 100,
  * and reloads the current scene with the new level number set.
  */
 using UnityEngine;
@@ -87,6 +87,10 @@ public class YouLostPanel : MonoBehaviour
                 // Increased after the purchase and before the reload, so the reloaded scene sees
                 // the next level number.
                 GameSetting.cur_level++;
+                if (GameSetting.cur_level > 100)
+                {
+                    GameSetting.cur_level = 100;
+                }
 
                 HideDialog();
                 Application.LoadLevel(Application.loadedLevel);

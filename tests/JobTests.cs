@@ -221,6 +221,13 @@ public class JobTests : GameTest
         Run("click playShopPanel.OnBack", "click GamePlayManager.OnUseColorItem", "click playShopPanel.OnPurchase");
         Assert.Equal(0, GameSetting.colorItemCount);
         Assert.True(game.buymoreDotCashPanel.content.activeSelf);
+
+        // An item pressed while a group breaks is not taken, and works once the dots have settled.
+        Play("LevelPlay", (x, y) => x == 3 && y < 4 ? 5 : x == 7 && y < 2 ? 6 : NoGroups(x, y));
+        Run("tap 3 0", "click GamePlayManager.OnUseBombItem", "wait 3");
+        Assert.Equal(1, GameSetting.bombItemCount);
+        Run("click GamePlayManager.OnUseBombItem", "tap 5 5", "wait 6");
+        Assert.Equal((0, 12 + 9 * 12), (GameSetting.bombItemCount, GameSetting.levelplayScore));
     }
 
     [Fact]

@@ -191,6 +191,12 @@ public class RuleTests : GameTest
         Assert.Equal((2, 2, 0), (GameSetting.cur_level, GameSetting.max_level, GameSetting.dotCash));
 
         GameSetting.cur_level = 100;
+        Play("LevelPlay", OnePair);
+        GameSetting.dotCash = 500;
+        Run("tap 0 0", "wait 5", "click failDialog.OnSkipLevel", "wait 0.1");
+        Assert.Equal(100, GameSetting.cur_level);
+        Assert.DoesNotContain("Exception", Log);
+
         game = Play("LevelPlay", NoGroups);
         GameSetting.levelplayScore = 500;
         GameSetting.play_time = 0.1f;
