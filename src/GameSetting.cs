@@ -15,7 +15,7 @@ public class GameSetting
 	public static readonly string ADREMOVE_ITEM ="ADREMOVE_ITEM";
 	public static readonly string SIDE_GRAVITY ="SIDE_GRAVITY";
 	public static readonly string NICK_NAME ="NICK_NAME";
-	public static readonly string BLENSSNES ="BLENDNESS";
+	public static readonly string BLENDNESS ="BLENDNESS";
 	public static readonly string SOUND_VOLUMN ="SOUND_VOLUMN";
 	public static readonly string MUSIC_VOLUMN ="MUSIC_VOLUMN";
 	public static readonly string MAX_LEVEL ="MAX_LEVEL";
@@ -121,7 +121,7 @@ public class GameSetting
 		colorItemCount = PlayerPrefs.GetInt(COLOR_ITEMCOUNT, colorItemCount);
 		adRemoveItem = PlayerPrefs.GetInt(ADREMOVE_ITEM, adRemoveItem);
 		
-		isBlendness = PlayerPrefs.GetInt(BLENSSNES, isBlendness);
+		isBlendness = PlayerPrefs.GetInt(BLENDNESS, isBlendness);
 		nick_name = PlayerPrefs.GetString(NICK_NAME, nick_name);
 		soundVolumn = PlayerPrefs.GetFloat(SOUND_VOLUMN, soundVolumn);
 		musicVolumn = PlayerPrefs.GetFloat(MUSIC_VOLUMN, musicVolumn);
@@ -148,17 +148,15 @@ public class GameSetting
 		starCount = 0;
 		for(int level=1; level<=MAX_LEVEL_COUNT; level++)
 		{
-			int star = 0;
-			
-			star = PlayerPrefs.GetInt((LEVEL_STAR+level.ToString()), 0);
+			int star = PlayerPrefs.GetInt((LEVEL_STAR+level.ToString()), 0);
 			levelStars.Add((LEVEL_STAR+level.ToString()), star);
 			if(star > 0)
 			{
 				starCount += star;
 			}
 			
-			star = PlayerPrefs.GetInt((LEVEL_SCORE+level.ToString()), 0);
-			bestScores.Add((LEVEL_SCORE+level.ToString()), star);
+			int score = PlayerPrefs.GetInt((LEVEL_SCORE+level.ToString()), 0);
+			bestScores.Add((LEVEL_SCORE+level.ToString()), score);
 		}
 	}
 	
@@ -172,7 +170,7 @@ public class GameSetting
 		PlayerPrefs.SetInt(COLOR_ITEMCOUNT, colorItemCount);
 		PlayerPrefs.SetInt(ADREMOVE_ITEM, adRemoveItem);
 		
-		PlayerPrefs.SetInt(BLENSSNES, isBlendness);
+		PlayerPrefs.SetInt(BLENDNESS, isBlendness);
 		PlayerPrefs.SetString(NICK_NAME, nick_name);
 		PlayerPrefs.SetFloat(SOUND_VOLUMN, soundVolumn);
 		PlayerPrefs.SetFloat(MUSIC_VOLUMN, musicVolumn);
@@ -203,16 +201,15 @@ public class GameSetting
 		starCount = 0;
 		for(int level=1; level<=MAX_LEVEL_COUNT; level++) 
 		{
-			int star = 0;
-			star = GetStar(level);
+			int star = GetStar(level);
 			PlayerPrefs.SetInt((LEVEL_STAR+level.ToString()), star);
 			if(star > 0)
 			{
 				starCount += star;
 			}
 			
-			star = GetBestScore(level);
-			PlayerPrefs.SetInt((LEVEL_SCORE+level.ToString()), star);
+			int score = GetBestScore(level);
+			PlayerPrefs.SetInt((LEVEL_SCORE+level.ToString()), score);
 		}
 					
 		PlayerPrefs.Save();
@@ -322,16 +319,16 @@ public class GameSetting
 	
 	public static bool FreePlayOver()
 	{
-		bool star = false;
+		bool isNewHighScore = false;
 		if(freeplayScore >= GetFreePlayBestScore())
 		{
 			UpdateFreePlayBestScore(freeplayScore);
-			star = true;
+			isNewHighScore = true;
 		}
 		
 		GetDotCash(freeplayDotCash);
 		
-		return star;
+		return isNewHighScore;
 	}
 	
 	public static bool LevelPlayOver(out int star)
@@ -339,8 +336,6 @@ public class GameSetting
 		bool isGameClear = false;
 		
 		int[] targetScores = GetLevelStarScore(cur_level);
-		int best_score = GameSetting.GetBestScore(cur_level);
-		int old_star = GameSetting.GetStar(cur_level);
 		
 		if(GameSetting.levelplayScore >= targetScores[0])
 		{
@@ -374,7 +369,7 @@ public class GameSetting
 	public static void LoadLevelInformation(int level)
 	{
 		cur_level = level;
-		play_time = 60.0f;
+		play_time = default_time;
 		
 		levelplayScore = 0;
 		levelplayDotCash = 0;
@@ -443,20 +438,16 @@ public class GameSetting
 	
 	public static int UseExtraTimeItem()
 	{
-		int result = 0;
-		
 		//already used extra item
 		if(isUsedExtraItem)
 		{
-			result = 0;
-			return result;
+			return 0;
 		}
 
 		//can't buy extra time item
 		if(extraTimeItemCount <= 0)
 		{
-			result = 1;
-			return result;
+			return 1;
 		}
 					
 		isUsedExtraItem = true;
@@ -468,27 +459,21 @@ public class GameSetting
 		
 		SaveGameSetting();
 			
-		result = 2;
-		
-		return result;
+		return 2;
 	}
 	
 	public static int UseBombItem()
 	{
-		int result = 0;
-		
 		//already used bomb item
 		if(isUsedBombItem)
 		{
-			result = 0;
-			return result;
+			return 0;
 		}
 		
 		//can't buy bomb item
 		if(bombItemCount <= 0)
 		{
-			result = 1;
-			return result;
+			return 1;
 		}
 				
 		isUsedBombItem = true;
@@ -499,27 +484,21 @@ public class GameSetting
 		
 		SaveGameSetting();
 		
-		result = 2;
-		
-		return result;
+		return 2;
 	}
 	
 	public static int UseColorItem()
 	{
-		int result = 0;
-		
 		//already used color item
 		if(isUsedColorItem)
 		{
-			result = 0;	
-			return result;
+			return 0;
 		}
 		
 		//can't buy color item
 		if(colorItemCount <= 0)
 		{
-			result = 1;	
-			return result;
+			return 1;
 		}
 				
 		isUsedColorItem = true;
@@ -530,9 +509,7 @@ public class GameSetting
 		
 		SaveGameSetting();
 		
-		result = 2;
-		
-		return result;
+		return 2;
 	}
 	internal static bool IsPurchasedIAB()
 	{

@@ -103,7 +103,7 @@ public class JobTests : GameTest
         Assert.Equal(0.25f, PlayerPrefs.GetFloat(GameSetting.MUSIC_VOLUMN));
         Assert.Equal("Bob", PlayerPrefs.GetString(GameSetting.NICK_NAME));
         Assert.Equal(0, PlayerPrefs.GetInt(GameSetting.SIDE_GRAVITY));
-        Assert.Equal(1, PlayerPrefs.GetInt(GameSetting.BLENSSNES));
+        Assert.Equal(1, PlayerPrefs.GetInt(GameSetting.BLENDNESS));
         Assert.Equal(3, PlayerPrefs.GetInt(GameSetting.FREEPLAY_COLORS));
         Assert.Equal("NO OF DOT COLORS : 3", Text("colorsSetButtonText"));
         Run("key Escape");
