@@ -821,9 +821,9 @@ public class GamePlayManager : MonoBehaviour
 
             if (isWin)
             {
-                if (GameSetting.cur_level == 100)
+                if (GameSetting.cur_level == GameSetting.MAX_LEVEL_COUNT)
                 {
-                    GameSetting.max_level = 100;
+                    GameSetting.max_level = GameSetting.MAX_LEVEL_COUNT;
                     GameSetting.SaveGameSetting();
                     GameSocialManager.Instance.UpdateAchievmentLevelPlay();
                     finalCompleteDialog.OpenDialog();
@@ -842,7 +842,7 @@ public class GamePlayManager : MonoBehaviour
                 int temp_star = 0;
                 int level_play_score = 0;
 
-                for (int i = 1; i <= 100; ++i)
+                for (int i = 1; i <= GameSetting.MAX_LEVEL_COUNT; ++i)
                 {
                     temp_star = GameSetting.GetStar(i);
                     if (temp_star >= 1)

@@ -63,9 +63,9 @@ public class GameWinPanel : MonoBehaviour {
 		SoundManager.PlaySound (0);
 		HideDialog ();
 		GameSetting.cur_level++;
-		if ( GameSetting.cur_level > 100 )
+		if ( GameSetting.cur_level > GameSetting.MAX_LEVEL_COUNT )
 		{
-			GameSetting.cur_level = 100;
+			GameSetting.cur_level = GameSetting.MAX_LEVEL_COUNT;
 		}
 		Application.LoadLevel (Application.loadedLevel);
 	}

@@ -87,9 +87,9 @@ public class YouLostPanel : MonoBehaviour
                 // Increased after the purchase and before the reload, so the reloaded scene sees
                 // the next level number.
                 GameSetting.cur_level++;
-                if (GameSetting.cur_level > 100)
+                if (GameSetting.cur_level > GameSetting.MAX_LEVEL_COUNT)
                 {
-                    GameSetting.cur_level = 100;
+                    GameSetting.cur_level = GameSetting.MAX_LEVEL_COUNT;
                 }
 
                 HideDialog();
