@@ -54,11 +54,11 @@ public class FinalCompleteDialog : MonoBehaviour {
 
 	public void HideDialog()
 	{
-		content.gameObject.SetActive (false);
+		content.SetActive (false);
 	}
 
 	public void OpenDialog()
 	{
-		content.gameObject.SetActive (true);
+		content.SetActive (true);
 	}
 }

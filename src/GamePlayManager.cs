@@ -320,7 +320,6 @@ public class GamePlayManager : MonoBehaviour
 	
 	void ProcessTouchEvent()
 	{
-		bool IsOverDialog = true;
 		Vector3 input_pos = Input.mousePosition;
 		Ray ray;
 		RaycastHit2D hit;
@@ -329,7 +328,7 @@ public class GamePlayManager : MonoBehaviour
 			ray = Camera.main.ScreenPointToRay( input_pos );
 			hit = Physics2D.Raycast(ray.origin, Vector2.zero, Mathf.Infinity, 1<<LayerMask.NameToLayer("BallLayer"));
 			
-			if (IsOverDialog & hit.collider!= null && hit.collider.tag == (string)"ball")
+			if (hit.collider!= null && hit.collider.tag == "ball")
 			{
 				isTouchDown = true;
 				DotBall temp_ball = hit.collider.gameObject.GetComponent<DotBall>();
@@ -358,7 +357,6 @@ public class GamePlayManager : MonoBehaviour
 
 	public void ProcessSelectBallForItemUse()
 	{
-		bool IsOverDialog = true;
 		Vector3 input_pos = Input.mousePosition;
 		Ray ray;
 		RaycastHit2D hit;
@@ -367,7 +365,7 @@ public class GamePlayManager : MonoBehaviour
 			ray = Camera.main.ScreenPointToRay( input_pos );
 			hit = Physics2D.Raycast(ray.origin, Vector2.zero, Mathf.Infinity, 1<<LayerMask.NameToLayer("BallLayer"));
 			
-			if (IsOverDialog & hit.collider!= null && hit.collider.tag == (string)"ball")
+			if (hit.collider!= null && hit.collider.tag == "ball")
 			{
                 DotBall temp_ball = hit.collider.gameObject.GetComponent<DotBall>();
 				if (isUsingBombItem && temp_ball != null)

@@ -71,7 +71,7 @@ public class GameWinPanel : MonoBehaviour {
 	}
 	public void HideDialog()
 	{
-		content.gameObject.SetActive ( false );
+		content.SetActive ( false );
 	}
 	public void ShowDialog(int score, int bestscore, int stars)
 	{
@@ -82,14 +82,14 @@ public class GameWinPanel : MonoBehaviour {
 		{
 			if ( i <= stars )
 			{
-				starObjects[i-1].gameObject.SetActive (true);
+				starObjects[i-1].SetActive (true);
 			}
 			else
 			{
-				starObjects[i-1].gameObject.SetActive (false);
+				starObjects[i-1].SetActive (false);
 			}
 		}
 
-		content.gameObject.SetActive (true);
+		content.SetActive (true);
 	}
 }

@@ -36,11 +36,11 @@ public class LevelBox : MonoBehaviour {
 			GetComponent<Button> ().enabled = true;
 		}
 
-		int i = GameSetting.GetStar (level);
+		int star = GameSetting.GetStar (level);
 
 		for (int s=1; s<=3; s++)
 		{
-			if ( i < s )
+			if ( star < s )
 			{
 				starObjects[s-1].SetActive (false);
 			}

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class PauseDialog : MonoBehaviour {
 
 	public GameObject content;
-	public UnityEngine.UI.Text nickNameText;
+	public Text nickNameText;
 
 	// Use this for initialization
 	void Start () {
@@ -16,7 +16,7 @@ public class PauseDialog : MonoBehaviour {
 
 		if ( nickNameText != null )
 		{
-			nickNameText.text = GameSetting.nick_name.ToString();
+			nickNameText.text = GameSetting.nick_name;
 		}
 	}
 

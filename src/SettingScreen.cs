@@ -121,7 +121,7 @@ public class SettingScreen : MonoBehaviour
     /// </summary>
     public void endEditNickName() {
         GameSetting.nick_name = nickNameField.text;
-        Debug.Log(GameSetting.nick_name.ToString());
+        Debug.Log(GameSetting.nick_name);
         GameSetting.SaveGameSetting();
     }
 

@@ -75,7 +75,7 @@ public class TimeOutPanel : MonoBehaviour
 
     public void HideDialog()
     {
-        content.gameObject.SetActive(false);
+        content.SetActive(false);
     }
 
     public void BuyExtraTime()

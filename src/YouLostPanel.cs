@@ -104,13 +104,13 @@ public class YouLostPanel : MonoBehaviour
 
     public void HideDialog()
     {
-        content.gameObject.SetActive(false);
+        content.SetActive(false);
     }
 
     public void ShowDialog(int score, int targetscore)
     {
         scoreText.text = "SCORE TAKEN : " + score.ToString();
         targetScore.text = "TARGET SCORE : " + targetscore.ToString();
-        content.gameObject.SetActive(true);
+        content.SetActive(true);
     }
 }
